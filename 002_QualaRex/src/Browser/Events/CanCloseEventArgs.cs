@@ -1,0 +1,9 @@
+using System;
+
+namespace QualaRex.Browser.Events
+{
+    public class CanCloseEventArgs : EventArgs
+    {
+        public bool CanClose { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace QualaRex.Browser.Events
+{
+    public class ColorChangedEventArgs : EventArgs
+    {
+        public string Color { get; set; }
+    }
+}

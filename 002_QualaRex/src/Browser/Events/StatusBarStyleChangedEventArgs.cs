@@ -1,0 +1,9 @@
+using System;
+
+namespace QualaRex.Browser.Events
+{
+    public class StatusBarStyleChangedEventArgs : EventArgs
+    {
+        public StatusBarStyleTypes StyleType { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace QualaRex.Browser.Events
+{
+    public class UrlLoadedEventArgs : EventArgs
+    {
+        public string Url { get; set; }
+    }
+}

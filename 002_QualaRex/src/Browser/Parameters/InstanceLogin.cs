@@ -1,0 +1,8 @@
+namespace QualaRex.Browser.Parameters
+{
+    public class InstanceLogin
+    {
+        public string InstanceUrl { get; set; }
+        public string LoginEmail { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace QualaRex.Browser.Parameters
+{
+    public class InstanceToken
+    {
+        public string InstanceUrl { get; set; }
+        public string Token { get; set; }
+    }
+}

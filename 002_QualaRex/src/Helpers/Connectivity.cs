@@ -1,0 +1,36 @@
+using System;
+using System.Net;
+using System.Net.Http;
+
+namespace QualaRex.Helpers
+{
+    public class Connectivity
+    {
+        public static bool IsInstanceOnline(string Address)
+        {
+            try
+            {
+                using (var HttpClient = new HttpClient())
+                {
+                    string Url = Address + "/api/public/isonline";
+                    var response = HttpClient.GetAsync(Url);
+                    return response.Result.StatusCode == HttpStatusCode.OK;
+                }
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        public static string RemoveLastSlash(string Url)
+        {
+            if (Url.LastIndexOf('/') == Url.Length - 1)
+            {
+                Url = Url.Substring(0, Url.Length - 1);
+            }
+
+            return Url;
+        }
+    }
+}
