@@ -15,6 +15,8 @@ using Xamarin.Forms.Platform.Android;
 using Device = QualaRex.Droid.Helpers.Device;
 using WebView = Android.Webkit.WebView;
 
+[assembly: ExportRenderer(typeof(HybridView), typeof(QualaRex.Droid.Browser.HybridViewRenderer))]
+
 namespace QualaRex.Droid.Browser
 {
     public class HybridViewRenderer : ViewRenderer<HybridView, WebView>
@@ -133,11 +135,11 @@ namespace QualaRex.Droid.Browser
 
         private void HybridView_OnHapticFeedbackRequested(object sender, HapticFeedbackRequestedEventArgs e)
         {
-            if (e.Type == Types.Click)
+            if (e.Type == Types.Feedback)
             {
                 InternalView.RootView.PerformHapticFeedback(FeedbackConstants.KeyboardTap);
             }
-            else if (e.Type == Types.Confirm)
+            else if (e.Type == Types.Notification)
             {
                 InternalView.RootView.PerformHapticFeedback(FeedbackConstants.LongPress);
             }
