@@ -1,4 +1,7 @@
+using Newtonsoft.Json;
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
@@ -26,17 +29,25 @@ namespace QualaRex.Tests
         [Fact]
         public void CredentialsAreKeptPerInstance()
         {
+            string DataFolder = NewDataFolder();
+            string Preferences = Path.Combine(DataFolder, "preferences.json");
+            File.WriteAllText(Preferences, JsonConvert.SerializeObject(new Dictionary<string, string> { ["Instances"] = "{\"https://old.example\":{\"RefreshToken\":\"r0\"}}" }));
             string Output = Run("SetRefreshToken {\"InstanceUrl\":\"https://Demo.Example/\",\"Token\":\"r1\"}\n"
                 + "SetAccessToken {\"InstanceUrl\":\"https://demo.example\",\"Token\":\"t1\"}\n"
                 + "SetLoginEmail {\"InstanceUrl\":\"https://demo.example/\",\"LoginEmail\":\"ada@demo.example\"}\n"
                 + "GetRefreshToken \"https://demo.example\"\nGetAccessToken \"https://DEMO.example/\"\nGetLoginEmail \"https://Demo.example\"\n"
-                + "GetAccessToken \"https://other.example\"\nGetLoginEmail \"https://other.example\"\n");
+                + "GetAccessToken \"https://other.example\"\nGetLoginEmail \"https://other.example\"\n"
+                + "SetLoginEmail {\"InstanceUrl\":\"\",\"LoginEmail\":\"a\\\"b\\\\c\"}\nGetLoginEmail \"\"\nGetRefreshToken \"https://old.example\"\n", DataFolder: DataFolder);
 
             Assert.Contains(Returned(4, "\"r1\""), Output);
             Assert.Contains(Returned(5, "\"t1\""), Output);
             Assert.Contains(Returned(6, "\"ada@demo.example\""), Output);
             Assert.Contains(Returned(7, "null"), Output);
             Assert.Contains(Returned(8, "null"), Output);
+            Assert.Contains(Returned(10, "\"a\\\\\"b\\\\\\\\c\""), Output);
+            Assert.Contains(Returned(11, "\"r0\""), Output);
+            Assert.DoesNotContain("Instances", File.ReadAllText(Preferences));
+            Assert.Equal("", Connectivity.RemoveLastSlash(""));
         }
 
         [Fact]

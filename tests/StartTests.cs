@@ -54,11 +54,13 @@ namespace QualaRex.Tests
         [Fact]
         public void ChangeUrlLoadsWebAddressesAsTheyAreAndTheRestFromTheAssets()
         {
-            string Output = Run("ChangeUrl \"https://demo.example/x\"\nChangeUrl \"Files/Instance.html\"\nChangeUrl \"Files/Offline.html\"\n");
+            string Output = Run("ChangeUrl \"https://demo.example/x\"\nChangeUrl \"Files/Instance.html\"\nChangeUrl \"Files/Offline.html\"\n"
+                + "ChangeUrl \"http://demo.example/plain\"\nGetLanguage\n");
 
             Assert.Contains("LoadUrl https://demo.example/x\n", Output);
             Assert.Contains("LoadUrl file:///android_asset/Files/Instance.html (asset found)", Output);
-            Assert.Contains("LoadUrl file:///android_asset/Files/Offline.html (asset found)", Output);
+            Assert.Contains("LoadUrl file:///android_asset/Files/Offline.html (asset found)\n" + Returned(3, "null"), Output);
+            Assert.EndsWith("LoadUrl http://demo.example/plain\n" + Returned(4, "null") + "\n", Output);
         }
     }
 

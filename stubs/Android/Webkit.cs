@@ -1,5 +1,6 @@
 // Stand-in for Android.Webkit: the WebView prints each address that it loads and each script that it
-// runs; the page, that is stubs/Launcher, calls its JavaScript interfaces by name, as Android does.
+// runs, and keeps the address of the page that it shows; the page, that is stubs/Launcher, calls its
+// JavaScript interfaces by name, as Android does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -86,6 +87,8 @@ namespace Android.Webkit
 
         public WebSettings Settings { get; } = new WebSettings();
 
+        public string Url { get; private set; }
+
         public void SetWebChromeClient(WebChromeClient Client)
         {
         }
@@ -97,6 +100,7 @@ namespace Android.Webkit
         public void LoadUrl(string Url)
         {
             string Asset = Url.StartsWith(AssetPrefix) ? (File.Exists(Path.Combine(AppContext.BaseDirectory, "Assets", Url.Substring(AssetPrefix.Length))) ? " (asset found)" : " (no such asset)") : "";
+            this.Url = Url;
             Console.WriteLine("LoadUrl " + Url + Asset);
         }
 

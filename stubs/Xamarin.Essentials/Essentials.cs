@@ -22,6 +22,16 @@ namespace Xamarin.Essentials
                 return Folder;
             }
         }
+
+        public static Dictionary<string, string> Load(string StoreFile)
+        {
+            return File.Exists(StoreFile) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(StoreFile)) : new Dictionary<string, string>();
+        }
+
+        public static void Save(string StoreFile, Dictionary<string, string> Store)
+        {
+            File.WriteAllText(StoreFile, JsonConvert.SerializeObject(Store));
+        }
     }
 
     public static class Preferences
@@ -30,19 +40,41 @@ namespace Xamarin.Essentials
 
         public static string Get(string Key, string DefaultValue)
         {
-            return Load().TryGetValue(Key, out string Value) ? Value : DefaultValue;
+            return Phone.Load(StoreFile).TryGetValue(Key, out string Value) ? Value : DefaultValue;
         }
 
         public static void Set(string Key, string Value)
         {
-            var Store = Load();
+            var Store = Phone.Load(StoreFile);
             Store[Key] = Value;
-            File.WriteAllText(StoreFile, JsonConvert.SerializeObject(Store));
+            Phone.Save(StoreFile, Store);
         }
 
-        private static Dictionary<string, string> Load()
+        public static void Remove(string Key)
         {
-            return File.Exists(StoreFile) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(StoreFile)) : new Dictionary<string, string>();
+            var Store = Phone.Load(StoreFile);
+            Store.Remove(Key);
+            Phone.Save(StoreFile, Store);
+        }
+    }
+
+    // The phone's keystore is not here: the stand-in keeps these values in a file of their own, apart
+    // from the preferences.
+    public static class SecureStorage
+    {
+        private static string StoreFile => Path.Combine(Phone.DataFolder, "secure_storage.json");
+
+        public static Task<string> GetAsync(string Key)
+        {
+            return Task.FromResult(Phone.Load(StoreFile).TryGetValue(Key, out string Value) ? Value : null);
+        }
+
+        public static Task SetAsync(string Key, string Value)
+        {
+            var Store = Phone.Load(StoreFile);
+            Store[Key] = Value;
+            Phone.Save(StoreFile, Store);
+            return Task.CompletedTask;
         }
     }
 

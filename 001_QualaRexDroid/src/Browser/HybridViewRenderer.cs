@@ -58,8 +58,8 @@ namespace QualaRex.Droid.Browser
                     InternalView.Settings.BuiltInZoomControls = false;
                     InternalView.Settings.CacheMode = CacheModes.Normal;
                     InternalView.Settings.JavaScriptEnabled = true;
-                    InternalView.Settings.AllowFileAccessFromFileURLs = true;
-                    InternalView.Settings.AllowUniversalAccessFromFileURLs = true;
+                    InternalView.Settings.AllowFileAccessFromFileURLs = false;
+                    InternalView.Settings.AllowUniversalAccessFromFileURLs = false;
                     InternalView.Settings.AllowContentAccess = true;
                     InternalView.Settings.AllowFileAccess = true;
                     InternalView.Settings.DomStorageEnabled = true;
@@ -127,7 +127,7 @@ namespace QualaRex.Droid.Browser
             if (!Device.MainWindow.CanGoBack)
             {
                 Xamarin.Forms.Device.BeginInvokeOnMainThread(() => {
-                    InternalView.EvaluateJavascript("if(GoBack != null) { GoBack(); }", null);
+                    InternalView.EvaluateJavascript("if(typeof GoBack !== 'undefined') { GoBack(); }", null);
                 });
             }
             return true;
@@ -179,8 +179,14 @@ namespace QualaRex.Droid.Browser
         public void Invoke(string Method, string Parameter, int CallbackIndex)
         {
             Xamarin.Forms.Device.BeginInvokeOnMainThread(() => {
+                string PageUrl = _InternalView.Url ?? "";
+                if (!PageUrl.StartsWith("https://") && !PageUrl.StartsWith("file:///android_asset/"))
+                {
+                    return;
+                }
+
                 object Result = _CurrentView.OnInvoke(Method, Parameter);
-                _InternalView.EvaluateJavascript("ZalveliaInteract.Return(" + CallbackIndex + ", '" + JsonConvert.SerializeObject(Result).Replace("'", "\\'") + "');", null);
+                _InternalView.EvaluateJavascript("ZalveliaInteract.Return(" + CallbackIndex + ", '" + JsonConvert.SerializeObject(Result).Replace("\\", "\\\\").Replace("'", "\\'") + "');", null);
             });
         }
     }

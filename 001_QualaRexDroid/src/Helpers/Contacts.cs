@@ -24,7 +24,7 @@ namespace QualaRex.Droid.Helpers
                         {
                             string Name = phones.GetString(phones.GetColumnIndex("display_name"));
                             string PhoneNo = phones.GetString(phones.GetColumnIndex("data1"));
-                            var Firstname = Name.Split(' ');
+                            var Firstname = (Name ?? "").Split(' ');
                             MergedList.Add(new ContactItem { Firstname = Firstname[0], Lastname = Firstname.Length > 1 ? Firstname[1] : "", PhoneNumber = PhoneNo });
                         }
                         catch

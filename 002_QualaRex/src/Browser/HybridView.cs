@@ -330,7 +330,7 @@ namespace QualaRex.Browser
 
         private string RemoveLastSlash(string Url)
         {
-            if (Url.LastIndexOf('/') == Url.Length - 1)
+            if (Url.EndsWith("/"))
             {
                 Url = Url.Substring(0, Url.Length - 1);
             }

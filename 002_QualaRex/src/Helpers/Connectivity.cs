@@ -25,7 +25,7 @@ namespace QualaRex.Helpers
 
         public static string RemoveLastSlash(string Url)
         {
-            if (Url.LastIndexOf('/') == Url.Length - 1)
+            if (Url.EndsWith("/"))
             {
                 Url = Url.Substring(0, Url.Length - 1);
             }

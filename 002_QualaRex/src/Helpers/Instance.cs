@@ -149,7 +149,7 @@ namespace QualaRex.Helpers
 
         public Dictionary<string, InstanceItem> GetInstances()
         {
-            string InstancesStr = Preferences.Get("Instances", "{}");
+            string InstancesStr = SecureStorage.GetAsync("Instances").Result ?? Preferences.Get("Instances", "{}");
             if (InstancesStr == null)
             {
                 return new Dictionary<string, InstanceItem>();
@@ -161,7 +161,8 @@ namespace QualaRex.Helpers
 
         private void SaveInstances(Dictionary<string, InstanceItem> Instances)
         {
-            Preferences.Set("Instances", JsonConvert.SerializeObject(Instances));
+            SecureStorage.SetAsync("Instances", JsonConvert.SerializeObject(Instances)).Wait();
+            Preferences.Remove("Instances");
         }
     }
 }
