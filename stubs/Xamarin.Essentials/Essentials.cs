@@ -32,6 +32,18 @@ namespace Xamarin.Essentials
         {
             File.WriteAllText(StoreFile, JsonConvert.SerializeObject(Store));
         }
+
+        public static string Get(string StoreFile, string Key, string DefaultValue)
+        {
+            return Load(StoreFile).TryGetValue(Key, out string Value) ? Value : DefaultValue;
+        }
+
+        public static void Set(string StoreFile, string Key, string Value)
+        {
+            var Store = Load(StoreFile);
+            Store[Key] = Value;
+            Save(StoreFile, Store);
+        }
     }
 
     public static class Preferences
@@ -40,14 +52,12 @@ namespace Xamarin.Essentials
 
         public static string Get(string Key, string DefaultValue)
         {
-            return Phone.Load(StoreFile).TryGetValue(Key, out string Value) ? Value : DefaultValue;
+            return Phone.Get(StoreFile, Key, DefaultValue);
         }
 
         public static void Set(string Key, string Value)
         {
-            var Store = Phone.Load(StoreFile);
-            Store[Key] = Value;
-            Phone.Save(StoreFile, Store);
+            Phone.Set(StoreFile, Key, Value);
         }
 
         public static void Remove(string Key)
@@ -66,14 +76,12 @@ namespace Xamarin.Essentials
 
         public static Task<string> GetAsync(string Key)
         {
-            return Task.FromResult(Phone.Load(StoreFile).TryGetValue(Key, out string Value) ? Value : null);
+            return Task.FromResult(Phone.Get(StoreFile, Key, null));
         }
 
         public static Task SetAsync(string Key, string Value)
         {
-            var Store = Phone.Load(StoreFile);
-            Store[Key] = Value;
-            Phone.Save(StoreFile, Store);
+            Phone.Set(StoreFile, Key, Value);
             return Task.CompletedTask;
         }
     }
