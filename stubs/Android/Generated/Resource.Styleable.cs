@@ -1,5 +1,5 @@
 // Stand-in for the part of Resource.designer.cs that Xamarin.Android's build writes from the
-// support libraries' attributes: the Styleable arrays that 001_QualaRexDroid/src/Resource.designer.cs fills.
+// support libraries' attributes: the Styleable arrays that QualaRex.Droid/src/Resource.designer.cs fills.
 // It is compiled into QualaRex.Droid, beside that file.
 namespace QualaRex.Droid
 {
