@@ -168,9 +168,9 @@ namespace QualaRex.Droid.Browser
         private readonly HybridView _CurrentView;
         private readonly WebView _InternalView;
 
-        public JsFunctions(HybridView WebView, WebView InternalView)
+        public JsFunctions(HybridView HybridView, WebView InternalView)
         {
-            this._CurrentView = WebView;
+            this._CurrentView = HybridView;
             this._InternalView = InternalView;
         }
 

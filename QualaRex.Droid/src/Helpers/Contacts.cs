@@ -24,8 +24,8 @@ namespace QualaRex.Droid.Helpers
                         {
                             string Name = phones.GetString(phones.GetColumnIndex("display_name"));
                             string PhoneNo = phones.GetString(phones.GetColumnIndex("data1"));
-                            var Firstname = (Name ?? "").Split(' ');
-                            MergedList.Add(new ContactItem { Firstname = Firstname[0], Lastname = Firstname.Length > 1 ? Firstname[1] : "", PhoneNumber = PhoneNo });
+                            var NameParts = (Name ?? "").Split(' ');
+                            MergedList.Add(new ContactItem { Firstname = NameParts[0], Lastname = NameParts.Length > 1 ? NameParts[1] : "", PhoneNumber = PhoneNo });
                         }
                         catch
                         {

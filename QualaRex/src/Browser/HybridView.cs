@@ -270,10 +270,10 @@ namespace QualaRex.Browser
                 }
                 else if (Method == "ChangeStatusBarStyle")
                 {
-                    var statsBarStyleType = (StatusBarStyleTypes)Enum.Parse(typeof(StatusBarStyleTypes), JsonConvert.DeserializeObject<string>(Parameter));
+                    var StatusBarStyleType = (StatusBarStyleTypes)Enum.Parse(typeof(StatusBarStyleTypes), JsonConvert.DeserializeObject<string>(Parameter));
                     StatusBarStyleChangedEvent(new StatusBarStyleChangedEventArgs()
                     {
-                        StyleType = statsBarStyleType
+                        StyleType = StatusBarStyleType
                     });
                     return null;
                 }

@@ -16,14 +16,14 @@ namespace QualaRex.Helpers
         {
             UpdateLocationAsync();
 
-            string InstancesStr = Preferences.Get("StoredLocation", null);
-            if (InstancesStr == null)
+            string LocationStr = Preferences.Get("StoredLocation", null);
+            if (LocationStr == null)
             {
                 return new LocationInfo();
             }
 
-            var locationList = JsonConvert.DeserializeObject<LocationInfo>(InstancesStr);
-            return locationList;
+            var StoredLocation = JsonConvert.DeserializeObject<LocationInfo>(LocationStr);
+            return StoredLocation;
         }
 
         private async Task UpdateLocationAsync()
