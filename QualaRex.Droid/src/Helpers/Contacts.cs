@@ -35,14 +35,13 @@ namespace QualaRex.Droid.Helpers
                     phones.Close();
                 }
             }
-            return MergedList.ToList();
+            return MergedList;
         }
 
         public static AddResult Add(AddContactEventArgs ContactItem)
         {
             var Contacts = Get();
-            var Result = Contacts.Any(c => c.Firstname == ContactItem.Firstname && c.Lastname == ContactItem.Lastname);
-            if (Result)
+            if (Contacts.Any(c => c.Firstname == ContactItem.Firstname && c.Lastname == ContactItem.Lastname))
             {
                 return AddResult.Exists;
             }
@@ -134,7 +133,7 @@ namespace QualaRex.Droid.Helpers
             }
             try
             {
-                ContentProviderResult[] APIResult = Application.Context.ContentResolver.ApplyBatch("com.android.contacts", OperationList);
+                Application.Context.ContentResolver.ApplyBatch("com.android.contacts", OperationList);
                 return AddResult.Success;
             }
             catch

@@ -125,8 +125,7 @@ namespace QualaRex.Browser
                 }
                 else if (Method == "GetConnectionState")
                 {
-                    var state = Xamarin.Essentials.Connectivity.NetworkAccess == NetworkAccess.Internet;
-                    return state;
+                    return Xamarin.Essentials.Connectivity.NetworkAccess == NetworkAccess.Internet;
                 }
                 else if (Method == "IsInstanceOnline")
                 {

@@ -155,8 +155,7 @@ namespace QualaRex.Helpers
                 return new Dictionary<string, InstanceItem>();
             }
 
-            var InstanceList = JsonConvert.DeserializeObject<Dictionary<string, InstanceItem>>(InstancesStr);
-            return InstanceList;
+            return JsonConvert.DeserializeObject<Dictionary<string, InstanceItem>>(InstancesStr);
         }
 
         private void SaveInstances(Dictionary<string, InstanceItem> Instances)

@@ -22,8 +22,7 @@ namespace QualaRex.Helpers
                 return new LocationInfo();
             }
 
-            var StoredLocation = JsonConvert.DeserializeObject<LocationInfo>(LocationStr);
-            return StoredLocation;
+            return JsonConvert.DeserializeObject<LocationInfo>(LocationStr);
         }
 
         private async Task UpdateLocationAsync()

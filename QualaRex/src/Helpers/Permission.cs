@@ -7,8 +7,7 @@ namespace QualaRex.Helpers
     {
         public bool HasPermission(Plugin.Permissions.Abstractions.Permission RequestedPermission)
         {
-            var PermissionStatus = CrossPermissions.Current.CheckPermissionStatusAsync(RequestedPermission).Result;
-            return PermissionStatus == PermissionStatus.Granted;
+            return CrossPermissions.Current.CheckPermissionStatusAsync(RequestedPermission).Result == PermissionStatus.Granted;
         }
 
         public void RequestPermission(Plugin.Permissions.Abstractions.Permission RequestedPermission)
